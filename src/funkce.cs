@@ -82,10 +82,7 @@ namespace PingShutdown
             {
                 try
                 {
-                    // Convert.ToInt16 limits the result to -32768..32767 even though the method
-                    // returns int; a stored "40000" throws OverflowException and ends up as 0 with
-                    // a message box.
-                    return Convert.ToInt16(ReadString(Key, Section));
+                    return Convert.ToInt32(ReadString(Key, Section));
                 }
                 catch
                 {
