@@ -3,11 +3,16 @@
 #include <glib.h>
 #include <string.h>
 
+static char *utf8(const gunichar2 *text)
+{
+    return text ? g_utf16_to_utf8(text, -1, NULL, NULL, NULL) : NULL;
+}
+
 static GKeyFile *load(const gunichar2 *path, char **file, gboolean *ok)
 {
     GKeyFile *kf = g_key_file_new();
     GError *err = NULL;
-    *file = g_utf16_to_utf8(path, -1, NULL, NULL, NULL);
+    *file = utf8(path);
     *ok = g_key_file_load_from_file(kf, *file, G_KEY_FILE_KEEP_COMMENTS | G_KEY_FILE_KEEP_TRANSLATIONS, &err)
         || g_error_matches(err, G_FILE_ERROR, G_FILE_ERROR_NOENT);
     g_clear_error(&err);
@@ -17,7 +22,7 @@ static GKeyFile *load(const gunichar2 *path, char **file, gboolean *ok)
 int GetPrivateProfileString(const gunichar2 *section, const gunichar2 *key, const gunichar2 *def,
     gunichar2 *buffer, int size, const gunichar2 *path)
 {
-    char *file, *s = g_utf16_to_utf8(section, -1, NULL, NULL, NULL), *k = g_utf16_to_utf8(key, -1, NULL, NULL, NULL);
+    char *file, *s = utf8(section), *k = utf8(key);
     gboolean ok;
     GKeyFile *kf = load(path, &file, &ok);
     char *value = g_key_file_get_value(kf, s, k, NULL);
@@ -43,8 +48,7 @@ int GetPrivateProfileString(const gunichar2 *section, const gunichar2 *key, cons
 long WritePrivateProfileString(const gunichar2 *section, const gunichar2 *key, const gunichar2 *value,
     const gunichar2 *path)
 {
-    char *file, *s = g_utf16_to_utf8(section, -1, NULL, NULL, NULL), *k = key ? g_utf16_to_utf8(key, -1, NULL, NULL, NULL) : NULL,
-        *v = value ? g_utf16_to_utf8(value, -1, NULL, NULL, NULL) : NULL;
+    char *file, *s = utf8(section), *k = utf8(key), *v = utf8(value);
     gboolean ok;
     GKeyFile *kf = load(path, &file, &ok);
     if (ok)
