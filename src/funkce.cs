@@ -16,7 +16,7 @@ namespace PingShutdown
 
             public string Jazyk(string Lang, string Section, string Key)
             {
-                var FilePath = new FileInfo("lang/" + Lang + ".ini").FullName.ToString();
+                var FilePath = new FileInfo("lang/" + Lang + ".ini").FullName;
                 var CurrentSize = new StringBuilder(255);
                 GetPrivateProfileString(Section, Key, "", CurrentSize, 255, FilePath);
 
@@ -43,7 +43,7 @@ namespace PingShutdown
                 // Path is static, so every IniSettings instance shares the last path set here;
                 // with no argument the file is "settings.ini", relative to the current working
                 // directory.
-                Path = new FileInfo(IniPath ?? nazev_sekce + ".ini").FullName.ToString();
+                Path = new FileInfo(IniPath ?? nazev_sekce + ".ini").FullName;
             }
 
             public string ReadString(string Key, string Section = null)
