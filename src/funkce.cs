@@ -17,12 +17,12 @@ namespace PingShutdown
             public string Jazyk(string Lang, string Section, string Key)
             {
                 var FilePath = new FileInfo("lang/" + Lang + ".ini").FullName;
-                var CurrentSize = new StringBuilder(255);
-                GetPrivateProfileString(Section, Key, "", CurrentSize, 255, FilePath);
+                var RetVal = new StringBuilder(255);
+                GetPrivateProfileString(Section, Key, "", RetVal, 255, FilePath);
 
                 // An empty result means the key or file is missing (or the value is empty), so the
                 // key itself is shown as the text.
-                return CurrentSize.Length <= 0 ? Key : CurrentSize.ToString();
+                return RetVal.Length <= 0 ? Key : RetVal.ToString();
             }
         }
         public class IniSettings
